@@ -71,18 +71,18 @@ public class DHCrystalEffectController : MonoBehaviour
 
 	public void Awake()
 	{
-        instantiatedCrystal = Instantiate(crystalPrefab) as GameObject;
-        instantiatedReadyEffect = Instantiate(readyEffectPrefab) as GameObject;
-        instantiatedStartEffect = Instantiate(startEffectPrefab) as GameObject;
-
         // If any prefab is missing the component disables itself, and the coroutines check enabled
         // before touching the instances.
-        if (instantiatedStartEffect == null || instantiatedReadyEffect == null || instantiatedCrystal == null)
+        if (startEffectPrefab == null || readyEffectPrefab == null || crystalPrefab == null)
         {
             Debug.Log("크리스탈 리소스가 없습니다!!");
             enabled = false;
             return;
         }
+
+        instantiatedCrystal = Instantiate(crystalPrefab) as GameObject;
+        instantiatedReadyEffect = Instantiate(readyEffectPrefab) as GameObject;
+        instantiatedStartEffect = Instantiate(startEffectPrefab) as GameObject;
 
         instantiatedCrystal.transform.position = new Vector3(0, 1.3f, 0);
         instantiatedReadyEffect.transform.position = new Vector3(0, 0.7f, 0);

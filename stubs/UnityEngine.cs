@@ -48,8 +48,7 @@ public class Object
 
     public static Object Instantiate(Object original)
     {
-        if (original is not GameObject source)
-            return null;
+        var source = original as GameObject ?? throw new ArgumentNullException(nameof(original));
         var copy = new GameObject(source.name + "(Clone)");
         copy.transform.position = source.transform.position;
         copy.SetActive(source.active);

@@ -81,7 +81,7 @@ public class ScriptTests : IDisposable
         Assert.False(((Behaviour)host.GetComponent(typeof(DHCrystalEffectController))).enabled);
         host.SendMessage("SpawnCrystal");
         Die(host);
-        Assert.Equal((Vector3.zero, Vector3.zero), (Appear, Shown("ReadyEffect")));
+        Assert.Equal((Vector3.zero, null), (Appear, Shown("ReadyEffect")));
     }
 
     [Fact]
