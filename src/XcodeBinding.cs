@@ -1,6 +1,8 @@
 using UnityEngine;
 
-using System.Runtime.InteropServices;public class XcodeBinding : MonoBehaviour
+using System.Runtime.InteropServices;
+
+public class XcodeBinding : MonoBehaviour
 {
 	
 	[DllImport("__Internal")]
